@@ -11,7 +11,6 @@ using Quest.Schema.Common.ComparePlugin.Compare.SelectStorages;
 using Quest.Schema.Common.ComparePlugin.Compare.SelectStorages.Modules;
 using Quest.Schema.Common.ComparePlugin.Logic;
 using Quest.Schema.Common.ComparePlugin;
-using Quest.Schema.Common.Snapshot;
 using Quest.Schema.MSSQL.ComparePlugin.Properties;
 using Quest.Shared.MSSQL;
 using Quest.Shared.MSSQL.Helper;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using Quest.Schema.Common.ComparePlugin;
-using Quest.Schema.Common.ComparePlugin.Utils;
 using Quest.Shared.Data;
 using Quest.Shared.MSSQL;
 using Quest.Shared.MSSQL.Helper;
@@ -11,7 +10,6 @@ using Quest.Toad.Controls;
 using Quest.Toad.Db;
 using Quest.Toad.Plugin;
 using Quest.Toad.Util;
-using Toad.Quest.Schema.MSSQL.ComparePlugin.Forms;
 
 namespace Quest.Schema.Common.ComparePlugin.Controls
 {
