@@ -148,7 +148,7 @@ namespace DevExpress.XtraEditors
 		{
 			Properties = new RepositoryItemComboBox(this, Combo.Items);
 			Controls.Add(Combo);
-			Combo.DropDown += (sender, e) => QueryPopUp?.Invoke(this, new CancelEventArgs());
+			Combo.DropDown += Combo_DropDown;
 			Combo.SelectedIndexChanged += (sender, e) => SelectedIndexChanged?.Invoke(this, e);
 			Combo.TextChanged += (sender, e) => EditValueChanged?.Invoke(this, e);
 		}
@@ -177,6 +177,19 @@ namespace DevExpress.XtraEditors
 			return Combo.Focus();
 		}
 
+		/// <summary>
+		/// Raises QueryPopUp. A list that was empty does not drop down, so once filled it is dropped again.
+		/// </summary>
+		private void Combo_DropDown(object sender, EventArgs e)
+		{
+			int count = Combo.Items.Count;
+			QueryPopUp?.Invoke(this, new CancelEventArgs());
+			if (count == 0 && Combo.Items.Count > 0)
+			{
+				BeginInvoke(new Action(() => Combo.DroppedDown = true));
+			}
+		}
+
 		internal void AddButton(EditorButton button)
 		{
 			Controls.Add(button);
@@ -196,8 +209,23 @@ namespace DevExpress.XtraEditors
 		}
 	}
 
+	/// <summary>
+	/// Sets the form's DialogResult after its Click handlers have run, as it happens on Windows
+	/// (Mono closes a dialog as soon as the result is set).
+	/// </summary>
 	public class SimpleButton : Button
 	{
+		public new DialogResult DialogResult { get; set; }
+
+		protected override void OnClick(EventArgs e)
+		{
+			base.OnClick(e);
+			Form form = FindForm();
+			if (form != null && DialogResult != DialogResult.None)
+			{
+				form.DialogResult = DialogResult;
+			}
+		}
 	}
 
 	public class PanelControl : Panel, ISupportInitialize
