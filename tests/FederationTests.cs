@@ -36,11 +36,13 @@ public class FederationTests
 	[Fact]
 	public void MapFederationDialogListsCloudConnectionsBuildsTheNameAndRefusesAnEmptyField()
 	{
+		Plugin.CurrentConnection = (ConnectMediator)ConnectionManager.Instance.GetConnectMediators().ElementAt(1);
 		ContainerForm<SelectFederationControl> form = new ContainerForm<SelectFederationControl>(new SelectFederationControl());
 		form.Control.Initialize(ConnectionManager.Instance);
 		Action rethrow = OnDialog(dialog =>
 		{
 			Assert.Equal(new[] { "Sales", "Gone" }, Texts(Find<ComboBoxEdit>(dialog.Control, "cbConnectionList")));
+			Assert.Equal("gone.database.windows.net", Find<TextEdit>(dialog.Control, "tbServerName").Text);
 			FillDialog(dialog.Control);
 			Assert.Equal("admin", Find<TextEdit>(dialog.Control, "tbLogin").Text);
 			Assert.Equal(@"Sales\SalesDb, CustomerFed", dialog.Control.FriendlyName);
