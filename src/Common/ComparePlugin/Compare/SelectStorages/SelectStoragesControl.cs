@@ -112,16 +112,18 @@ namespace Quest.Schema.Common.ComparePlugin.Compare.SelectStorages
 			foreach (TreeNode node in nodes)
 			{
 				NodeContentDecorator decorator = node.Tag as NodeContentDecorator;
-				if (decorator != null && !decorator.IsFolder)
+				if (decorator == null)
+				{
+					continue;
+				}
+				if (!decorator.IsFolder)
 				{
 					yield return node;
+					continue;
 				}
-				else if (decorator != null)
+				foreach (TreeNode child in GetContentNodes(node.Nodes))
 				{
-					foreach (TreeNode child in GetContentNodes(node.Nodes))
-					{
-						yield return child;
-					}
+					yield return child;
 				}
 			}
 		}
