@@ -36,6 +36,18 @@ public class FederationTests
 	[Fact]
 	public void MapFederationDialogListsCloudConnectionsBuildsTheNameAndRefusesAnEmptyField()
 	{
+		Plugin.CurrentConnection = null;
+		using (Form window = new Form())
+		{
+			SelectFederationControl empty = new SelectFederationControl();
+			empty.Initialize(ConnectionManager.Instance);
+			window.Controls.Add(empty);
+			window.Show();
+			Find<ComboBoxEdit>(empty, "cbDBList").Controls.OfType<EditorButton>().Single().PerformClick();
+			Assert.Empty(Texts(Find<ComboBoxEdit>(empty, "cbDBList")));
+			Find<ComboBoxEdit>(empty, "cbFederationList").EditValue = "CustomerFed";
+			Assert.Equal(@"\, CustomerFed", empty.FriendlyName);
+		}
 		Plugin.CurrentConnection = (ConnectMediator)ConnectionManager.Instance.GetConnectMediators().ElementAt(1);
 		ContainerForm<SelectFederationControl> form = new ContainerForm<SelectFederationControl>(new SelectFederationControl());
 		form.Control.Initialize(ConnectionManager.Instance);

@@ -235,9 +235,7 @@ namespace Quest.Schema.MSSQL.ComparePlugin
         {
             var sc = (SourceStorageConnection)storage;
             var options = (SQLConnOptions)sc.Conn.GetConnOptions();
-            // GetFileNameWithoutExtension strips anything after the last dot and before the last
-            // slash or backslash. For example, "id = 1.5" gives "id = 1".
-            return Path.GetFileNameWithoutExtension( GetItemName( options.FederationMember ) );
+            return GetItemName( options.FederationMember );
         }
         protected override string GetSaveFormattingKey(NodeContent content)
         {

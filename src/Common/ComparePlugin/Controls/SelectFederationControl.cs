@@ -408,9 +408,9 @@ namespace Quest.Schema.Common.ComparePlugin.Controls
 			var dbName = (string)cbDBList.SelectedItem;
 			string prevItem = null;
 			cbDBList.Properties.Items.Clear();
-			// Skips the query when there is no server, or when SQL authentication has no login.
+			// Skips the query when there is no connection or server, or when SQL authentication has no login.
 			// The list is left empty in that case.
-			if (string.IsNullOrEmpty(m_conn.Server) || (!m_conn.WinAuth && string.IsNullOrEmpty(m_conn.Login)))
+			if (m_conn == null || string.IsNullOrEmpty(m_conn.Server) || (!m_conn.WinAuth && string.IsNullOrEmpty(m_conn.Login)))
 			{
 				return;
 			}
@@ -446,7 +446,7 @@ namespace Quest.Schema.Common.ComparePlugin.Controls
 			var federationName = (string)cbFederationList.SelectedItem;
 			string prevItem = null;
 			cbFederationList.Properties.Items.Clear();
-			if (string.IsNullOrEmpty(m_conn.Server) || (!m_conn.WinAuth && string.IsNullOrEmpty(m_conn.Login)))
+			if (m_conn == null || string.IsNullOrEmpty(m_conn.Server) || (!m_conn.WinAuth && string.IsNullOrEmpty(m_conn.Login)))
 			{
 				return;
 			}
@@ -588,13 +588,13 @@ namespace Quest.Schema.Common.ComparePlugin.Controls
 		/// Builds the default display name as "connection\database, federation". Backslashes inside
 		/// each part become spaces, so the only backslash is the separator. For example, connection
 		/// "srv\x", database "Sales" and federation "F1" give "srv x\Sales, F1". An empty
-		/// federation clears the name.
+		/// federation clears the name; a missing connection or database leaves its part empty.
 		/// </summary>
 		private void cbFederationList_EditValueChanged(object sender, EventArgs e)
 		{
 			FriendlyName = string.IsNullOrEmpty(Federation) ?
 				null :
-				string.Format("{0}\\{1}, {2}", ConnectionName.Replace('\\', ' '), Database.Replace('\\', ' '), Federation.Replace('\\',' '));
+				string.Format("{0}\\{1}, {2}", (ConnectionName ?? string.Empty).Replace('\\', ' '), (Database ?? string.Empty).Replace('\\', ' '), Federation.Replace('\\',' '));
 		}
 		#endregion // cbFederationsList
 
