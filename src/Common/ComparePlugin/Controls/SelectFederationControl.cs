@@ -35,7 +35,7 @@ namespace Quest.Schema.Common.ComparePlugin.Controls
 
 		#endregion
 
-		private EventHandler<System.ComponentModel.CancelEventArgs> m_closing;
+		public event EventHandler<System.ComponentModel.CancelEventArgs> Closing;
 		private ConnectionManager m_connectionManager;
 		private SQLConnOptions m_conn;
 
@@ -60,44 +60,14 @@ namespace Quest.Schema.Common.ComparePlugin.Controls
 		#region events.Defined
 
 		/// <summary>
-		/// Thread-safe add/remove without a lock. It reads the current delegate, builds the
-		/// combined one, and only stores it if no other thread changed the field in between;
-		/// otherwise it retries.
-		/// </summary>
-		public event EventHandler<System.ComponentModel.CancelEventArgs> Closing
-		{
-			add
-			{
-				EventHandler<System.ComponentModel.CancelEventArgs> closing;
-				EventHandler<System.ComponentModel.CancelEventArgs> value2;
-				do
-				{
-					closing = m_closing;
-					value2 = closing + value;
-				} while (!ReferenceEquals(System.Threading.Interlocked.CompareExchange(ref m_closing, value2, closing), closing));
-			}
-			remove
-			{
-				EventHandler<System.ComponentModel.CancelEventArgs> closing;
-				EventHandler<System.ComponentModel.CancelEventArgs> value2;
-				do
-				{
-					closing = m_closing;
-					value2 = closing - value;
-				} while (!ReferenceEquals(System.Threading.Interlocked.CompareExchange(ref m_closing, value2, closing), closing));
-			}
-		}
-
-
-		/// <summary>
 		/// Raises Closing with a fresh CancelEventArgs, so any Cancel set by a handler is not seen
 		/// here.
 		/// </summary>
 		private void OnClosing()
 		{
-			if (!ReferenceEquals(m_closing, null))
+			if (!ReferenceEquals(Closing, null))
 			{
-				m_closing(this, new System.ComponentModel.CancelEventArgs());
+				Closing(this, new System.ComponentModel.CancelEventArgs());
 			}
 		}
 
