@@ -87,17 +87,16 @@ namespace Quest.Schema.Common.ComparePlugin.Controls
 		{
 			InitializeComponent();
 
-			((DevExpress.XtraEditors.Repository.RepositoryItemButtonEdit)cbConnectionList.Properties).Buttons[1].Image = global::Quest.Schema.Common.ComparePlugin.Images.GetGlobalImage((int)Quest.Schema.Common.ComparePlugin.Images.ConnectionStatus.Connection, (int)Quest.Schema.Common.ComparePlugin.Images.Action.Add);
+			cbConnectionList.Properties.Buttons[1].Image = Images.GetGlobalImage((int)Images.ConnectionStatus.Connection, (int)Images.Action.Add);
 			cbConnectionList.Properties.Items.Clear();
 			cbConnectionList.Properties.SmallImages = GlobalComponent.Instance.ImageList;
-			((DevExpress.XtraEditors.Repository.RepositoryItemButtonEdit)cbConnectionList.Properties).TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.DisableTextEditor;
+			cbConnectionList.Properties.TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.DisableTextEditor;
 			cbConnectionList.SelectedIndexChanged += cbConnectionList_SelectedIndexChanged;
-			DevExpress.XtraEditors.Controls.EditorButton btnRefreshDB = ((DevExpress.XtraEditors.Repository.RepositoryItemButtonEdit)cbDBList.Properties).Buttons[1];
-			DevExpress.XtraEditors.Controls.EditorButton btnRefreshFed = ((DevExpress.XtraEditors.Repository.RepositoryItemButtonEdit)cbFederationList.Properties).Buttons[1];
-			Image image = global::Quest.Schema.Common.ComparePlugin.Images.GetGlobalImage((int)Quest.Schema.Common.ComparePlugin.Images.Action.Refresh);
-			Image image2 = image;
+			DevExpress.XtraEditors.Controls.EditorButton btnRefreshDB = cbDBList.Properties.Buttons[1];
+			DevExpress.XtraEditors.Controls.EditorButton btnRefreshFed = cbFederationList.Properties.Buttons[1];
+			Image image = Images.GetGlobalImage((int)Images.Action.Refresh);
 			btnRefreshFed.Image = image;
-			btnRefreshDB.Image = image2;
+			btnRefreshDB.Image = image;
 		}
 		#endregion
 
