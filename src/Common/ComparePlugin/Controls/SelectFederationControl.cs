@@ -200,14 +200,14 @@ namespace Quest.Schema.Common.ComparePlugin.Controls
 			{
 				foreach (DevExpress.XtraEditors.Controls.ImageComboBoxItem item in cbConnectionList.Properties.Items)
 				{
-					ConnRecord subItem = (ConnRecord)item.Value;
+					ConnRecord record = (ConnRecord)item.Value;
 
-					if (m_connectionManager.IsEquals(connection, subItem.Conn))
+					if (m_connectionManager.IsEquals(connection, record.Conn))
 					{
 						oldItem = item;
 						break;
 					}
-					if (m_connectionManager.IsLike(connection, subItem.Conn) && ReferenceEquals(sameServerItem, null))
+					if (m_connectionManager.IsLike(connection, record.Conn) && ReferenceEquals(sameServerItem, null))
 					{
 						sameServerItem = item;
 					}
@@ -334,13 +334,13 @@ namespace Quest.Schema.Common.ComparePlugin.Controls
 			{
 				cbConnectionList.Properties.Items.Clear();
 				
-				foreach (IConnectMediator subItem in m_connectionManager.GetConnectMediators())
+				foreach (IConnectMediator mediator in m_connectionManager.GetConnectMediators())
 				{
-					SQLConnOptions conn = (SQLConnOptions)m_connectionManager.Convert(subItem);
+					SQLConnOptions conn = (SQLConnOptions)m_connectionManager.Convert(mediator);
 					if (IsAzure(conn))
 					{
 						DevExpress.XtraEditors.Controls.ImageComboBoxItem newItem =
-							new DevExpress.XtraEditors.Controls.ImageComboBoxItem(conn.GenerateFriendlyName(), new ConnRecord(conn, subItem), m_connectionManager.GetImageIndex(conn));
+							new DevExpress.XtraEditors.Controls.ImageComboBoxItem(conn.GenerateFriendlyName(), new ConnRecord(conn, mediator), m_connectionManager.GetImageIndex(conn));
 
 						cbConnectionList.Properties.Items.Add(newItem);
 						if (newItem.Description == description)
@@ -453,8 +453,8 @@ namespace Quest.Schema.Common.ComparePlugin.Controls
 			}
 			else
 			{
-				ConnRecord connection = (ConnRecord)((DevExpress.XtraEditors.Controls.ImageComboBoxItem)cbConnectionList.SelectedItem).Value;
-				updateDetails(connection.Conn);
+				ConnRecord record = (ConnRecord)((DevExpress.XtraEditors.Controls.ImageComboBoxItem)cbConnectionList.SelectedItem).Value;
+				updateDetails(record.Conn);
 			}
 		}
 
@@ -478,7 +478,7 @@ namespace Quest.Schema.Common.ComparePlugin.Controls
 		/// Only the glyph button adds a connection. A null result leaves the current selection
 		/// unchanged.
 		/// </summary>
-		private void serverListControl_ButtonClick(object sender, DevExpress.XtraEditors.Controls.ButtonPressedEventArgs e)
+		private void cbConnectionList_ButtonClick(object sender, DevExpress.XtraEditors.Controls.ButtonPressedEventArgs e)
 		{
 			if (e.Button.Kind != DevExpress.XtraEditors.Controls.ButtonPredefines.Glyph)
 			{
@@ -533,9 +533,9 @@ namespace Quest.Schema.Common.ComparePlugin.Controls
 			cbFederationList.Properties.Items.Clear();
 		}
 		#endregion // cbDBList
-		#region cbFederationsList_
+		#region cbFederationList_
 
-		private void cbFederationsList_QueryPopUp(object sender, System.ComponentModel.CancelEventArgs e)
+		private void cbFederationList_QueryPopUp(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			if (cbFederationList.Properties.Items.Count > 0)
 			{
@@ -544,7 +544,7 @@ namespace Quest.Schema.Common.ComparePlugin.Controls
 			refreshFederations();
 		}
 
-		private void cbFederationsList_ButtonClick(object sender, DevExpress.XtraEditors.Controls.ButtonPressedEventArgs e)
+		private void cbFederationList_ButtonClick(object sender, DevExpress.XtraEditors.Controls.ButtonPressedEventArgs e)
 		{
 			if (e.Button.Kind != DevExpress.XtraEditors.Controls.ButtonPredefines.Glyph)
 			{
@@ -565,11 +565,11 @@ namespace Quest.Schema.Common.ComparePlugin.Controls
 				null :
 				string.Format("{0}\\{1}, {2}", (ConnectionName ?? string.Empty).Replace('\\', ' '), (Database ?? string.Empty).Replace('\\', ' '), Federation.Replace('\\',' '));
 		}
-		#endregion // cbFederationsList
+		#endregion // cbFederationList
 
 		#endregion
 
-		#region juttonOK_
+		#region buttonOK_
 
 		/// <summary>
 		/// DialogResult must be set before OnClosing so the validation in
@@ -644,7 +644,7 @@ namespace Quest.Schema.Common.ComparePlugin.Controls
 			new DevExpress.XtraEditors.Controls.EditorButton(((DevExpress.XtraEditors.Controls.ButtonPredefines)(resources.GetObject("cbConnectionList.Properties.Buttons1"))))});
 			this.cbConnectionList.Properties.LookAndFeel.Style = DevExpress.LookAndFeel.LookAndFeelStyle.Style3D;
 			this.cbConnectionList.Properties.NullText = resources.GetString("cbConnectionList.Properties.NullText");
-			this.cbConnectionList.ButtonClick += new DevExpress.XtraEditors.Controls.ButtonPressedEventHandler(this.serverListControl_ButtonClick);
+			this.cbConnectionList.ButtonClick += new DevExpress.XtraEditors.Controls.ButtonPressedEventHandler(this.cbConnectionList_ButtonClick);
 			// 
 			// tbName
 			// 
@@ -670,8 +670,8 @@ namespace Quest.Schema.Common.ComparePlugin.Controls
 			new DevExpress.XtraEditors.Controls.EditorButton(((DevExpress.XtraEditors.Controls.ButtonPredefines)(resources.GetObject("cbFederationList.Properties.Buttons")))),
 			new DevExpress.XtraEditors.Controls.EditorButton(((DevExpress.XtraEditors.Controls.ButtonPredefines)(resources.GetObject("cbFederationList.Properties.Buttons1"))))});
 			this.cbFederationList.Properties.LookAndFeel.Style = DevExpress.LookAndFeel.LookAndFeelStyle.Style3D;
-			this.cbFederationList.QueryPopUp += new System.ComponentModel.CancelEventHandler(this.cbFederationsList_QueryPopUp);
-			this.cbFederationList.ButtonClick += new DevExpress.XtraEditors.Controls.ButtonPressedEventHandler(this.cbFederationsList_ButtonClick);
+			this.cbFederationList.QueryPopUp += new System.ComponentModel.CancelEventHandler(this.cbFederationList_QueryPopUp);
+			this.cbFederationList.ButtonClick += new DevExpress.XtraEditors.Controls.ButtonPressedEventHandler(this.cbFederationList_ButtonClick);
 			this.cbFederationList.EditValueChanged += new System.EventHandler(this.cbFederationList_EditValueChanged);
 			// 
 			// federationLabel
