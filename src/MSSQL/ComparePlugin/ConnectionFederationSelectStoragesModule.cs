@@ -67,14 +67,14 @@ namespace Quest.Schema.MSSQL.ComparePlugin
 
         public override SourceStorage GetSourceStorage(NodeContent content, NodeContentItem item)
         {
-            ConnectionControllerConcrete sf = ConnectionControllerConcrete.Instance;
+            ConnectionControllerConcrete controller = ConnectionControllerConcrete.Instance;
             var nodeContent = (ConnectionFederationNodeContent)content;
             var member = (FederationMemberConnect)item.Tag;
             // A null database is passed here, unlike the registered-federation module. The member
             // connect alone decides where the connection goes.
-            var cn = sf.GetConnection( nodeContent.Mediator, null, member );
+            var connection = controller.GetConnection( nodeContent.Mediator, null, member );
 
-            var result = new SourceStorageConnection{ Conn = cn };
+            var result = new SourceStorageConnection{ Conn = connection };
             result.FriendlyName.Name = String.Format( "{0}, {1}", content.Name, item.Name );
             return result;
         }
@@ -109,11 +109,11 @@ namespace Quest.Schema.MSSQL.ComparePlugin
                     ItemColumnName = Resources.SelectStoragesModule_ItemColumnName_FederationMembers;
                     // A null federation name is passed, which asks for members without naming a
                     // specific federation, unlike the registered-federation module.
-                    var memberConnections = SQLServerHelper.Info.GetFederationMembers( m_connOptions,  null );
+                    var members = SQLServerHelper.Info.GetFederationMembers( m_connOptions,  null );
                     items = new List<NodeContentItem>();
-                    foreach( var memberColumnEntry in memberConnections )
+                    foreach( var member in members )
                     {
-                        var memberConnection = memberColumnEntry.GetConnect();
+                        var memberConnection = member.GetConnect();
                         items.Add( new NodeContentItem
                                        {
                                            Name = memberConnection.FriendlyName,

@@ -161,7 +161,7 @@ namespace Quest.Schema.MSSQL.ComparePlugin
             get { return "Federations"; }
         }
 
-        private string FoldersFilePath
+        private string FederationsFilePath
         {
             get { return Path.Combine(SettingsDirectory, FederationsFileName); }
         }
@@ -278,10 +278,10 @@ namespace Quest.Schema.MSSQL.ComparePlugin
         {
             // A missing file means no federations. A file that exists but is malformed makes
             // Deserialize throw out of the load.
-            if( !File.Exists( FoldersFilePath ) )
+            if( !File.Exists( FederationsFilePath ) )
                 m_federations = new List<FederationNode>();
             else
-                using( FileStream fs = File.OpenRead( FoldersFilePath ) )
+                using( FileStream fs = File.OpenRead( FederationsFilePath ) )
                     m_federations = (List<FederationNode>)ms_federationSerializer.Deserialize( fs );
         }
 
@@ -289,7 +289,7 @@ namespace Quest.Schema.MSSQL.ComparePlugin
         {
             // FileMode.Create truncates any existing file, so the saved list replaces the previous
             // contents entirely.
-            using( FileStream fs = new FileStream( FoldersFilePath, FileMode.Create ) )
+            using( FileStream fs = new FileStream( FederationsFilePath, FileMode.Create ) )
                 ms_federationSerializer.Serialize( fs, m_federations );
         }
 
@@ -387,11 +387,11 @@ namespace Quest.Schema.MSSQL.ComparePlugin
             try
             {
                 ItemColumnName = Resources.SelectStoragesModule_ItemColumnName_FederationMembers;
-                var memberConnections = SQLServerHelper.Info.GetFederationMembers( options, Federation.FederationName );
+                var members = SQLServerHelper.Info.GetFederationMembers( options, Federation.FederationName );
                 items = new List<NodeContentItem>();
-                foreach( var memberColumnEntry in memberConnections )
+                foreach( var member in members )
                 {
-                    var memberConnection = memberColumnEntry.GetConnect();
+                    var memberConnection = member.GetConnect();
                     items.Add( new NodeContentItem
                                    {
                                        Name = FederationSelectStoragesModule.GetItemName(memberConnection),
