@@ -2,10 +2,6 @@ namespace Quest.Schema.MSSQL.ComparePlugin
 {
     public class ConnectionSubTypes
     {
-        public ConnectionSubTypes()
-        {
-        }
-
         /// <summary>
         /// Compared by value as the federation connection subtype key; renaming the text changes
         /// which connections match.
