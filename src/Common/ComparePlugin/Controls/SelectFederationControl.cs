@@ -377,8 +377,8 @@ namespace Quest.Schema.Common.ComparePlugin.Controls
 			var dbName = (string)cbDBList.SelectedItem;
 			string prevItem = null;
 			cbDBList.Properties.Items.Clear();
-			// Skips the query when there is no connection or server, or when SQL authentication has no login.
-			// The list is left empty in that case.
+			// Skips the query when there is no connection or server, or when SQL authentication has
+			// no login. The list is left empty in that case.
 			if (m_conn == null || string.IsNullOrEmpty(m_conn.Server) || (!m_conn.WinAuth && string.IsNullOrEmpty(m_conn.Login)))
 			{
 				return;
